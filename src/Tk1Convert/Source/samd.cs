@@ -1,0 +1,50 @@
+namespace Dbasic
+{
+public partial class b4p {
+	private object var_tk1_track_buffer = null;
+	private object var_tk1_header_buffer = null;
+	private string var_version_str = "";
+	private string var_longitudestr = "";
+	private string var_pwtrklatitudestr = "";
+	private string var_conversiontime = "";
+	private string var_secstr = "";
+	private string var_datetime_start = "";
+	private string var_track_pointer = "";
+	private string var_latitudestr = "";
+	private string var_programname_str = "";
+	private string var_latitudenmeastr = "";
+	private string var_outformatselect = "";
+	private string var_datetime_end = "";
+	private string var_soundoutput = "";
+	private string var_pwtrkaltitudestr = "";
+	private string var_byte_header_count = "";
+	private string var_datetimestr = "";
+	private string var_longitudenmeastr = "";
+	private string var_daystr = "";
+	private string var_abort = "";
+	private string var_beep_count = "";
+	private string var_byte_count = "";
+	private string var_track_byte_count = "";
+	private string var_track_count = "";
+	private string var_filename_str = "";
+	private string var_chksumnmea = "";
+	private string var_first_track_point = "";
+	private string var_tklongitudestr = "";
+	private string var_hourstr = "";
+	private string var_trackpoint_count = "";
+	private string var_timenmeastr = "";
+	private string var_tklatitudestr = "";
+	private string var_altitudestr = "";
+	private string var_nmeachksumstr = "";
+	private string var_pwtrklongitudestr = "";
+	private string var_datenmeastr = "";
+	private string var_converiontimestr = "";
+	private string var_pwtrktimesatestr = "";
+	private string var_date_str = "";
+	private string var_minstr = "";
+	private string var_altitudenmeastr = "";
+	private string var_monthstr = "";
+	private string var_yearstr = "";
+	private string var_outnmeastr = "";
+}
+}
