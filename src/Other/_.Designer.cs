@@ -29,8 +29,8 @@ public partial class b4p {
 			tdRunning = System.Threading.Thread.CurrentThread;
 			b4pdir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
 			cPPC = "true";
-			if (b4pdir.StartsWith("file:\\")) {
-				b4pdir = b4pdir.Remove(0, 6);
+			if (b4pdir.StartsWith("file:")) {
+				b4pdir = b4pdir.Remove(0, b4pdir.StartsWith("file:\\") ? 6 : 5);
 				if (System.Environment.OSVersion.Platform != System.PlatformID.WinCE) cPPC = "false";
 			}
 			initialize();
