@@ -317,7 +317,7 @@ public partial class b4p {
 			var_pwtrklatitudestr = Double.Parse(var_latitude, cul).ToString("F8", cul);
 			var_latitude_N_S = System.Math.Floor(Double.Parse(var_latitude, cul)).ToString(cul);
 			var_latitude_min = ((Double.Parse(var_latitude, cul)-Double.Parse(var_latitude_N_S, cul))*60).ToString(cul);
-			var_latitudenmeastr = ((Int32)Double.Parse(var_latitude_N_S, cul)).ToString("D2", cul)+Double.Parse(var_latitude_min, cul).ToString("F4", cul);
+			var_latitudenmeastr = ((Int32)Double.Parse(var_latitude_N_S, cul)).ToString("D2", cul)+Double.Parse(var_latitude_min, cul).ToString("00.0000", cul);
 		return "";} catch(Exception e) {ShowError(e, "_read_convert_latitude"); return "";}
 	}
 
@@ -340,7 +340,7 @@ public partial class b4p {
 			var_pwtrklongitudestr = Double.Parse(var_longitude, cul).ToString("F8", cul);
 			var_longitude_W_E = System.Math.Floor(Double.Parse(var_longitude, cul)).ToString(cul);
 			var_longitude_min = ((Double.Parse(var_longitude, cul)-Double.Parse(var_longitude_W_E, cul))*60).ToString(cul);
-			var_longitudenmeastr = ((Int32)Double.Parse(var_longitude_W_E, cul)).ToString("D3", cul)+Double.Parse(var_longitude_min, cul).ToString("F4", cul);
+			var_longitudenmeastr = ((Int32)Double.Parse(var_longitude_W_E, cul)).ToString("D3", cul)+Double.Parse(var_longitude_min, cul).ToString("00.0000", cul);
 		return "";} catch(Exception e) {ShowError(e, "_read_convert_longitude"); return "";}
 	}
 
