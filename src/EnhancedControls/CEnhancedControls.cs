@@ -50,10 +50,12 @@ public class CEnhancedForm : Form, IEnhancedControl {
 	private b4p b4p;
 	public string name;
 	public Graphics graphics;
+	//the client area below the menu bar that the layout fills
+	private static readonly Size layoutSize = new Size(485, 510);
 
 	public CEnhancedForm(b4p b4p) {
 		this.b4p = b4p;
-		ClientSize = new Size(485, 510);
+		ClientSize = layoutSize;
 		BackgroundImage = new Bitmap(Width, Height);
 		graphics = Graphics.FromImage(BackgroundImage);
 	}
@@ -69,7 +71,8 @@ public class CEnhancedForm : Form, IEnhancedControl {
 	public void show() {
 		if (b4p.mainForm == null) b4p.mainForm = this;
 		b4p.shownForm = this;
-		ClientSize = new Size(485, 510);
+		//again, as Mono takes the menu bar added since out of the client area
+		ClientSize = layoutSize;
 		Show();
 		BringToFront();
 	}
