@@ -67,7 +67,11 @@ public class SetupAboutAndSoundTests {
 			program.Setup(3, true, false);
 			program.Open(path);
 			Assert.StartsWith(" done, conversion time ", program.Text("_label99"));
-			Thread.Sleep(1000);
+			//Mono plays each sound on a pool thread of its own, which may start seconds later
+			for (int waited = 0; waited < 30000; waited += 100) {
+				lock (opened) if (opened.Contains("end.wav")) break;
+				Thread.Sleep(100);
+			}
 			watch.Kill();
 			watch.WaitForExit();
 			lock (opened)
