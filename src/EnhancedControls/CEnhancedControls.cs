@@ -25,7 +25,7 @@ public class CEnhancedObject {
 	public void AddRunTimeEvent(object obj, string name, string eventName, string subName) {
 		EventInfo eventInfo = obj.GetType().GetEvent(eventName, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
 		EventTarget target = new EventTarget(b4p, name, (b4p.del0) b4p.htSubs[subName]);
-		eventInfo.AddEventHandler(obj, Delegate.CreateDelegate(eventInfo.EventHandlerType, target, "Raise"));
+		eventInfo.AddEventHandler(obj, Delegate.CreateDelegate(eventInfo.EventHandlerType, target, typeof(EventTarget).GetMethod("Raise")));
 	}
 
 	private class EventTarget {

@@ -1,5 +1,7 @@
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using Dbasic;
 using Xunit;
 
 namespace Tk1Convert.Tests
@@ -27,6 +29,20 @@ public class StartAndQuitTests {
 			Assert.True(program.Thread.Join(10000));
 			Assert.True(program.Program.quitFlag);
 			Assert.Empty(program.Program.htControls);
+		}
+	}
+
+	[Fact]
+	public void ASubIsJoinedToAnEventWithDerivedArguments() {
+		using (RunningProgram program = new RunningProgram()) {
+			int calls = 0;
+			program.Invoke(() => {
+				program.Program.htSubs["_mainform_mousedown"] = new b4p.del0(() => { calls++; return ""; });
+				program.MainForm.AddRunTimeEvent("MouseDown", "_mainform_mousedown");
+				typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(program.MainForm, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
+			});
+			Assert.Equal(1, calls);
 		}
 	}
 }
