@@ -38,7 +38,7 @@ public partial class b4p {
 	public void CloseProgram() {
 		quitFlag = true;
 		shownForm = null;
-		if (CEnhancedObject.htShemotAzamim != null) CEnhancedObject.htShemotAzamim.Clear();
+		if (CEnhancedObject.htObjectNames != null) CEnhancedObject.htObjectNames.Clear();
 		foreach (System.Collections.DictionaryEntry pair in htStreams) {
 			((IStream) pair.Value).Close();
 		}

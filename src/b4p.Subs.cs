@@ -24,7 +24,7 @@ public partial class b4p {
 			htControls.Remove("_bin");
 			_bin = new Bitwise.Bitwise();
 			htControls.Add("_bin",_bin);
-			if (!CEnhancedObject.htShemotAzamim.Contains(_bin)) CEnhancedObject.htShemotAzamim.Add(_bin,"_bin");
+			if (!CEnhancedObject.htObjectNames.Contains(_bin)) CEnhancedObject.htObjectNames.Add(_bin,"_bin");
 			_clrscreen();
 			(_label99 as Dbasic.EnhancedControls.CEnhancedLabel).Text = " V"+var_version_str;
 			(_label99 as Dbasic.EnhancedControls.CEnhancedLabel).Refresh();
@@ -104,7 +104,7 @@ public partial class b4p {
 				htControls.Remove("_tk1_file");
 				_tk1_file = new BinaryFile.BinaryFile(( System.IO.Stream) htStreams["connect1"], Boolean.Parse("true".ToLower(cul)));
 				htControls.Add("_tk1_file", _tk1_file);
-				if (!CEnhancedObject.htShemotAzamim.Contains(_tk1_file)) CEnhancedObject.htShemotAzamim.Add(_tk1_file,"_tk1_file");
+				if (!CEnhancedObject.htObjectNames.Contains(_tk1_file)) CEnhancedObject.htObjectNames.Add(_tk1_file,"_tk1_file");
 				(_label99 as Dbasic.EnhancedControls.CEnhancedLabel).Text = " Reading Header";
 				(_label99 as Dbasic.EnhancedControls.CEnhancedLabel).Refresh();
 				var_byte_header_count = "0";

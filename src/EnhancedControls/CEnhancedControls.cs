@@ -8,7 +8,7 @@ namespace Dbasic.EnhancedControls
 {
 public class CEnhancedObject {
 	private b4p b4p;
-	public Hashtable htShemotAzamim = new Hashtable();
+	public Hashtable htObjectNames = new Hashtable();
 
 	public CEnhancedObject(b4p b4p) {
 		this.b4p = b4p;
