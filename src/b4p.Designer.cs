@@ -446,7 +446,7 @@ public partial class b4p {
 		_image1.Enabled = true;
 		_image1.Visible = true;
 		_image1.MyImageMode = "cCenterImage";
-		_image1.MyBitmap = (System.Drawing.Image) this.Other.GetBitmapFromString("author 210hx121w.jpg");
+		_image1.MyBitmap = this.Other.GetBitmapFromString("author 210hx121w.jpg");
 		_image1.AddEvents();
 		_aboutform.Controls.Add(_image1);
 		htControls.Add("_image1",_image1);

@@ -36,7 +36,7 @@ public partial class b4p {
 			initialize();
 			_globals();
 			_app_start();
-			if (shownForm != null) System.Windows.Forms.Application.Run((System.Windows.Forms.Form) shownForm);
+			if (shownForm != null) System.Windows.Forms.Application.Run(shownForm);
 		} catch (Exception e) {
 			System.Windows.Forms.MessageBox.Show("Error loading program.\n" + e.Message, "Basic4ppc",
 			System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand,
