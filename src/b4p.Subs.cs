@@ -253,11 +253,11 @@ public partial class b4p {
 	}
 
 	private string _read_convert_datetime() {
-		string var_minutes_byte_1 = "";
-		string var_minutes_byte_2 = "";
-		string var_minutes_byte_3 = "";
-		string var_minutes_byte_4 = "";
-		string var_minutes_sum = "";
+		string var_datetime_byte_1 = "";
+		string var_datetime_byte_2 = "";
+		string var_datetime_byte_3 = "";
+		string var_datetime_byte_4 = "";
+		string var_datetime_sum = "";
 		string var_year = "";
 		string var_month = "";
 		string var_day = "";
@@ -265,21 +265,21 @@ public partial class b4p {
 		string var_min = "";
 		string var_sec = "";
 		try {
-			var_minutes_byte_1 =((Byte[]) var_tk1_track_buffer)[Int32.Parse(var_byte_count)].ToString(cul);
-			var_minutes_byte_2 =((Byte[]) var_tk1_track_buffer)[(Int32)((Double.Parse(var_byte_count, cul)+1))].ToString(cul);
-			var_minutes_byte_3 =((Byte[]) var_tk1_track_buffer)[(Int32)((Double.Parse(var_byte_count, cul)+2))].ToString(cul);
-			var_minutes_byte_4 =((Byte[]) var_tk1_track_buffer)[(Int32)((Double.Parse(var_byte_count, cul)+3))].ToString(cul);
-			var_minutes_sum = ""+((Double.Parse(var_minutes_byte_1, cul)+(Double.Parse(var_minutes_byte_2, cul)*256)+(Double.Parse(var_minutes_byte_3, cul)*65536)+(Double.Parse(var_minutes_byte_4, cul)*16777216)));
-			var_year = ""+((Int32)_bin.ShiftRight(((UInt32) (Double.Parse(var_minutes_sum, cul))), 26));
-			var_minutes_sum = ""+(Double.Parse(var_minutes_sum, cul)-_bin.ShiftLeft(((UInt32) (Double.Parse(var_year, cul))), 26));
-			var_month = ""+((Int32)_bin.ShiftRight(((UInt32) (Double.Parse(var_minutes_sum, cul))), 22));
-			var_minutes_sum = ""+(Double.Parse(var_minutes_sum, cul)-_bin.ShiftLeft(((UInt32) (Double.Parse(var_month, cul))), 22));
-			var_day = ""+((Int32)_bin.ShiftRight(((UInt32) (Double.Parse(var_minutes_sum, cul))), 17));
-			var_minutes_sum = ""+(Double.Parse(var_minutes_sum, cul)-_bin.ShiftLeft(((UInt32) (Double.Parse(var_day, cul))), 17));
-			var_hour = ""+((Int32)_bin.ShiftRight(((UInt32) (Double.Parse(var_minutes_sum, cul))), 12));
-			var_minutes_sum = ""+(Double.Parse(var_minutes_sum, cul)-_bin.ShiftLeft(((UInt32) (Double.Parse(var_hour, cul))), 12));
-			var_min = ""+((Int32)_bin.ShiftRight(((UInt32) (Double.Parse(var_minutes_sum, cul))), 6));
-			var_sec = ""+(Double.Parse(var_minutes_sum, cul)-_bin.ShiftLeft(((UInt32) (Double.Parse(var_min, cul))), 6));
+			var_datetime_byte_1 =((Byte[]) var_tk1_track_buffer)[Int32.Parse(var_byte_count)].ToString(cul);
+			var_datetime_byte_2 =((Byte[]) var_tk1_track_buffer)[(Int32)((Double.Parse(var_byte_count, cul)+1))].ToString(cul);
+			var_datetime_byte_3 =((Byte[]) var_tk1_track_buffer)[(Int32)((Double.Parse(var_byte_count, cul)+2))].ToString(cul);
+			var_datetime_byte_4 =((Byte[]) var_tk1_track_buffer)[(Int32)((Double.Parse(var_byte_count, cul)+3))].ToString(cul);
+			var_datetime_sum = ""+((Double.Parse(var_datetime_byte_1, cul)+(Double.Parse(var_datetime_byte_2, cul)*256)+(Double.Parse(var_datetime_byte_3, cul)*65536)+(Double.Parse(var_datetime_byte_4, cul)*16777216)));
+			var_year = ""+((Int32)_bin.ShiftRight(((UInt32) (Double.Parse(var_datetime_sum, cul))), 26));
+			var_datetime_sum = ""+(Double.Parse(var_datetime_sum, cul)-_bin.ShiftLeft(((UInt32) (Double.Parse(var_year, cul))), 26));
+			var_month = ""+((Int32)_bin.ShiftRight(((UInt32) (Double.Parse(var_datetime_sum, cul))), 22));
+			var_datetime_sum = ""+(Double.Parse(var_datetime_sum, cul)-_bin.ShiftLeft(((UInt32) (Double.Parse(var_month, cul))), 22));
+			var_day = ""+((Int32)_bin.ShiftRight(((UInt32) (Double.Parse(var_datetime_sum, cul))), 17));
+			var_datetime_sum = ""+(Double.Parse(var_datetime_sum, cul)-_bin.ShiftLeft(((UInt32) (Double.Parse(var_day, cul))), 17));
+			var_hour = ""+((Int32)_bin.ShiftRight(((UInt32) (Double.Parse(var_datetime_sum, cul))), 12));
+			var_datetime_sum = ""+(Double.Parse(var_datetime_sum, cul)-_bin.ShiftLeft(((UInt32) (Double.Parse(var_hour, cul))), 12));
+			var_min = ""+((Int32)_bin.ShiftRight(((UInt32) (Double.Parse(var_datetime_sum, cul))), 6));
+			var_sec = ""+(Double.Parse(var_datetime_sum, cul)-_bin.ShiftLeft(((UInt32) (Double.Parse(var_min, cul))), 6));
 			var_year = ""+(2000+Double.Parse(var_year, cul));
 			var_yearstr = ((Int32)Double.Parse(var_year, cul)).ToString("D4", cul);
 			var_monthstr = ((Int32)Double.Parse(var_month, cul)).ToString("D2", cul);
